@@ -23,15 +23,12 @@ namespace RoR2
         public float spreadBloomAngle;
         // True for the local player's body
         public bool hasEffectiveAuthority = true;
-        // Each buff added, with its duration; none until one is added, so that a clone shares none
-        public List<(BuffIndex buff, float duration)> timedBuffs;
+        // Each buff added, with its duration
+        [NonSerialized]
+        public List<(BuffIndex buff, float duration)> timedBuffs = new List<(BuffIndex buff, float duration)>();
 
         public void AddTimedBuff(BuffIndex buffType, float duration)
         {
-            if (timedBuffs == null)
-            {
-                timedBuffs = new List<(BuffIndex buff, float duration)>();
-            }
             timedBuffs.Add((buffType, duration));
         }
     }
@@ -67,6 +64,7 @@ namespace RoR2
     public class EntityStateMachine : MonoBehaviour
     {
         public string customName;
+        [NonSerialized]
         public EntityState state;
 
         public void SetNextState(EntityState newState)

@@ -22,7 +22,8 @@ namespace UnityEngine
             }
         }
 
-        // Copies a GameObject with a copy of each component; references between its components point at the copies
+        // Copies a GameObject with a copy of each component; references between its components point at the copies,
+        // and as in Unity, a NonSerialized field starts afresh
         public static GameObject Instantiate(GameObject original)
         {
             GameObject copy = (GameObject)original.MemberwiseClone();
@@ -30,10 +31,15 @@ namespace UnityEngine
             foreach (Component component in copy.components)
             {
                 component.gameObject = copy;
+                object fresh = Activator.CreateInstance(component.GetType());
                 foreach (FieldInfo field in component.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public))
                 {
                     int index = original.components.IndexOf(field.GetValue(component) as Component);
-                    if (index >= 0)
+                    if (field.IsNotSerialized)
+                    {
+                        field.SetValue(component, field.GetValue(fresh));
+                    }
+                    else if (index >= 0)
                     {
                         field.SetValue(component, copy.components[index]);
                     }

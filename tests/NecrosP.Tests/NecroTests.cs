@@ -82,7 +82,7 @@ namespace NecrosP.Tests
         {
             SkillLocator locator = body.GetComponent<SkillLocator>();
             CharacterBody characterBody = body.GetComponent<CharacterBody>();
-            int fired = BulletAttack.fired.Count, buffed = characterBody.timedBuffs?.Count ?? 0;
+            int fired = BulletAttack.fired.Count, buffed = characterBody.timedBuffs.Count;
             (slot == "secondary" ? locator.secondary : locator.special).Execute();
             return (BulletAttack.fired.Skip(fired).ToArray(), characterBody.timedBuffs.Skip(buffed).ToArray());
         }
