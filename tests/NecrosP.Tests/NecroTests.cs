@@ -98,6 +98,8 @@ namespace NecrosP.Tests
             Assert.Equal(new[] { (buff, buffDuration) }, buffs);
             BulletAttack attack = Assert.Single(attacks);
             Assert.Equal((bullets, damage, range), (attack.bulletCount, attack.damage, attack.maxDistance));
+            // Fired from the body where it aims
+            Assert.Equal((body.transform.position, body.transform.forward), (attack.origin, attack.aimVector));
             // Scaled by the body's attack speed of 1.8
             int ticks = (int)Math.Ceiling(baseDuration / 1.8f / Time.fixedDeltaTime);
             for (int i = 1; i < ticks; i++)

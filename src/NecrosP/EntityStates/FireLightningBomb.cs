@@ -29,7 +29,7 @@ namespace HandsOfEletricStats.EntityStates
                     owner = gameObject,
                     weapon = gameObject,
                     origin = aimRay.origin,
-                    aimVector = aimRay.origin,
+                    aimVector = aimRay.direction,
                     minSpread = 300f,
                     maxSpread = characterBody.spreadBloomAngle,
                     bulletCount = 5,
