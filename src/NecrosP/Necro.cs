@@ -222,8 +222,8 @@ namespace NecrosP
             LoadoutAPI.AddSkillDef(secondarySkill);
 
             //Adding the skill to the body
-            SkillFamily skillFamilyone = skillLocator.secondary.skillFamily;
-            skillFamilyone.variants[0] = new SkillFamily.Variant
+            SkillFamily secondarySkillFamily = skillLocator.secondary.skillFamily;
+            secondarySkillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = secondarySkill,
                 unlockableName = "",
@@ -271,8 +271,8 @@ namespace NecrosP
             LoadoutAPI.AddSkillDef(ghostmodeSkill);
 
             //Adding the skill to the body
-            SkillFamily skillFamilyyy = skillLocator.utility.skillFamily;
-            skillFamilyyy.variants[0] = new SkillFamily.Variant
+            SkillFamily utilitySkillFamily = skillLocator.utility.skillFamily;
+            utilitySkillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = ghostmodeSkill,
                 unlockableName = "",
@@ -320,8 +320,8 @@ namespace NecrosP
             LoadoutAPI.AddSkillDef(ult);
 
             //Adding the skill to the body
-            SkillFamily skillFamilyul = skillLocator.special.skillFamily;
-            skillFamilyul.variants[0] = new SkillFamily.Variant
+            SkillFamily specialSkillFamily = skillLocator.special.skillFamily;
+            specialSkillFamily.variants[0] = new SkillFamily.Variant
             {
                 skillDef = ult,
                 unlockableName = "",
