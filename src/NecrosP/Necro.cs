@@ -171,8 +171,7 @@ namespace NecrosP
             LoadoutAPI.AddSkillDef(primarySkill);
 
             //Adding the skill to the body
-            GameObject bodyPrefab = NecroBody;
-            SkillLocator skillLocator = bodyPrefab.GetComponent<SkillLocator>();
+            SkillLocator skillLocator = NecroBody.GetComponent<SkillLocator>();
             SkillFamily skillFamily = skillLocator.primary.skillFamily;
             skillFamily.variants[0] = new SkillFamily.Variant
             {
