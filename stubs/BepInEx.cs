@@ -24,11 +24,3 @@ namespace BepInEx
         }
     }
 }
-
-namespace BepInEx.Configuration
-{
-    // Necro.cs imports this namespace and uses none of it
-    public class ConfigFile
-    {
-    }
-}

@@ -162,14 +162,6 @@ namespace RoR2
     }
 }
 
-namespace RoR2.Orbs
-{
-    // Necro.cs imports this namespace and uses none of it
-    public class Orb
-    {
-    }
-}
-
 namespace RoR2.Skills
 {
     public class SkillDef : ScriptableObject

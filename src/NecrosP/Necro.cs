@@ -1,15 +1,12 @@
 using BepInEx;
-using BepInEx.Configuration;
 using EntityStates;
 using HandsOfEletricStats.EntityStates;
 using HandsOfFireStats.EntityStates;
 using R2API;
 using R2API.Utils;
 using RoR2;
-using RoR2.Orbs;
 using RoR2.Skills;
 using System;
-using System.Linq;
 using UnityEngine;
 
 namespace NecrosP

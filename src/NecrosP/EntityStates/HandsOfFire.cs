@@ -1,7 +1,6 @@
 using EntityStates;
 using UnityEngine;
 using RoR2;
-using R2API.Utils;
 
 namespace HandsOfFireStats.EntityStates
 {
